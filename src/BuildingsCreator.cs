@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class BuildingsCreator : MonoBehaviour
+{
+    [SerializeField] GameObject[] buildings;
+
+    private void Start()
+    {
+       // Random.Range with ints excludes the max, so any entry can be picked; an empty array
+       // throws.
+       GameObject GO = Instantiate(buildings[Random.Range(0, buildings.Length)]);
+    }
+}
