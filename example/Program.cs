@@ -63,7 +63,7 @@ public static class Game
         Limb.AddComponent<ConfigurableJoint>();
         Limb.AddComponent<CopyMotion>().targetLimb = Player.transform;
         var enemy = Npc("Enemy", 10, 50, Player.transform);
-        (Enemy, enemy.FightRadius, enemy.AttackSpeed, enemy.isRecharge, enemy.hand) = (enemy.gameObject, 2, 0.2f, true, Place("Hand", 10, 0).AddComponent<Rigidbody>());
+        (Enemy, enemy.FightRadius, enemy.AttackSpeed, enemy.isRecharge, enemy.hand) = (enemy.gameObject, 2, 0.2f, true, Place("Hand", 10).AddComponent<Rigidbody>());
         var guard = Npc("Guard", -10, 20, Place("Waypoint", -10, -5).transform, Place("Waypoint", -10, -10).transform);
         (Guard, guard.isPatrul) = (guard.gameObject, true);
         Item = Place("Item", 0, 3);

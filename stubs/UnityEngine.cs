@@ -189,7 +189,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        public const float dt = 0.02f;
+        internal const float dt = 0.02f;
         public static readonly List<GameObject> Scene = new();
         static double time;
         static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = new();
