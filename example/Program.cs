@@ -1,5 +1,4 @@
-// Does the engine's part: builds the scene of src/'s scripts, hands them typed lines as input and
-// runs frames.
+// Does the engine's part: builds the scene, hands typed lines to the scripts and runs frames.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -63,7 +62,7 @@ public static class Game
         Limb.AddComponent<ConfigurableJoint>();
         Limb.AddComponent<CopyMotion>().targetLimb = Player.transform;
         var enemy = Npc("Enemy", 10, 50, Player.transform);
-        (Enemy, enemy.FightRadius, enemy.AttackSpeed, enemy.isRecharge, enemy.hand) = (enemy.gameObject, 2, 0.2f, true, Place("Hand", 10).AddComponent<Rigidbody>());
+        (Enemy, enemy.FightRadius, enemy.AttackSpeed, enemy.isRecharge, enemy.hand) = (enemy.gameObject, 2, 0.25f, true, Place("Hand", 10).AddComponent<Rigidbody>());
         var guard = Npc("Guard", -10, 20, Place("Waypoint", -10, -5).transform, Place("Waypoint", -10, -10).transform);
         (Guard, guard.isPatrul) = (guard.gameObject, true);
         Item = Place("Item", 0, 3);
@@ -74,10 +73,11 @@ public static class Game
         var rock = Place("Rock", 10, 10);
         (rock.layer, rock.AddComponent<Collider>().radius) = (8, 2);
         var units = Place("Units").AddComponent<InstUnits>();
-        (units.Unit, units.Light, units.MoveLayerMask) = (Prefab("Unit"), Prefab("Light"), 1 << rock.layer);
+        (units.Unit, units.Light, units.MoveLayerMask, units.Height) = (Prefab("Unit"), Prefab("Light"), 1 << rock.layer, 1);
         units.Unit.layer = 7;
         units.Unit.AddComponent<Collider>();
         built = Engine.Scene.ToArray();
+        Engine.Frame();
         Engine.Frame();
     }
 
@@ -102,7 +102,7 @@ public static class Game
             case ["wait", var n] when int.TryParse(n, out frames): break;
             default: return "commands: move X Y, look X Y, jump, mouse X Y, click 0|1, key E, wait N";
         }
-        for (int i = 0; i < frames; i++)
+        for (int i = 0; i < 2 * frames; i++)
             Engine.Frame();
         var s = $"player {Player.transform.position} facing {Yaw(Player)} isGrounded {pm.isGrounded} IDs [{string.Join(",", pm.IDs)}]; limb facing {Yaw(Limb)}";
         foreach (var g in new[] { Enemy, Guard })

@@ -15,9 +15,9 @@ public class InstUnits : MonoBehaviour
 
     private void Start()
     {
-        // The plane's normal is up and its distance is Height, so units are placed on that
+        // The plane's normal is up and it lies at Height, so units are placed on that
         // horizontal plane.
-        plane = new Plane(Vector3.up, Height);
+        plane = new Plane(Vector3.up, -Height);
         light_ = Instantiate(Light, transform.position, Quaternion.identity);
         light_.SetActive(false);
     }

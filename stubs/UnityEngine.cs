@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: what src/ and the example call, done plainly (sphere colliders,
-// ground at y = 0, a camera looking straight down). Engine.Frame() runs one frame.
+// ground at y = 0, a camera looking straight down). Engine.Frame() runs one frame, and every
+// second one a physics step.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,7 +48,7 @@ namespace UnityEngine
     public static class Cursor { public static bool visible = true; }
     public enum KeyCode { E }
 
-    // The host sets mousePosition, buttonDown and keyDown; the last two hold for one frame.
+    // Set by the host; buttonDown and keyDown hold for one frame.
     public static class Input
     {
         public static Vector3 mousePosition;
@@ -150,12 +151,12 @@ namespace UnityEngine
 
     public struct RaycastHit { public Collider collider; }
 
-    // The points p with Dot(normal, p) == distance.
+    // The points p with Dot(normal, p) + distance == 0.
     public record struct Plane(Vector3 normal, float distance)
     {
         public bool Raycast(Ray ray, out float enter)
         {
-            enter = (distance - Vector3.Dot(normal, ray.origin)) / Vector3.Dot(normal, ray.direction);
+            enter = -(distance + Vector3.Dot(normal, ray.origin)) / Vector3.Dot(normal, ray.direction);
             return enter > 0;
         }
     }
@@ -192,11 +193,12 @@ namespace UnityEngine
         internal const float dt = 0.02f;
         public static readonly List<GameObject> Scene = new();
         static double time;
+        static int frames;
         static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = new();
 
         internal static List<T> All<T>() => Scene.Where(g => g.activeSelf).SelectMany(g => g.components.OfType<T>()).ToList();
 
-        // Calls the method of that name, private ones too, on each behaviour whose object is still live.
+        // Calls the named method, private ones too, on each live behaviour.
         static void Send(string message, IEnumerable<Component> to, object arg = null)
         {
             foreach (var b in to.OfType<MonoBehaviour>().ToList())
@@ -218,10 +220,10 @@ namespace UnityEngine
             var fresh = All<MonoBehaviour>().FindAll(b => !b.started);
             fresh.ForEach(b => b.started = true);
             Send("Start", fresh);
-            Send("FixedUpdate", All<MonoBehaviour>());
-            Step();
+            if (frames++ % 2 == 1)
+                Step();
             Send("Update", All<MonoBehaviour>());
-            time += dt;
+            time += dt / 2;
             var due = routines.FindAll(r => r.due <= time + 1e-6);
             routines.RemoveAll(due.Contains);
             foreach (var r in due.Where(r => r.owner.gameObject.live))
@@ -231,6 +233,7 @@ namespace UnityEngine
 
         static void Step()
         {
+            Send("FixedUpdate", All<MonoBehaviour>());
             foreach (var j in All<ConfigurableJoint>())
                 j.transform.rotation = Quaternion.Inverse(j.targetRotation);
             foreach (var r in All<Rigidbody>())

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Game;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)] // the engine's state is static
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GameTests
 {
@@ -65,7 +65,7 @@ public class GameTests
         Assert.True(Is(Enemy, "isRun"));
         Until(() => Is(Enemy, "isAttack"));
         Assert.True(At(Enemy).magnitude < 2 && !Is(Enemy, "isRun"));
-        Play("wait 8");
+        Play("wait 11");
         Assert.True(Is(Enemy, "isAttack"));
         Play("wait 1");
         Assert.False(Is(Enemy, "isAttack"));
@@ -87,7 +87,7 @@ public class GameTests
         Play("click 0", "mouse 5 4", "mouse 10 10");
         Assert.True(Spawned("Light").Single().activeSelf);
         Play("click 0", "mouse 2 2");
-        Assert.Equal(new Vector3(5, 0, 4), At(Spawned("Unit").Single()));
+        Assert.Equal(new Vector3(5, 1, 4), At(Spawned("Unit").Single()));
         Assert.False(Spawned("Light").Single().activeSelf);
     }
 
