@@ -8,6 +8,6 @@ public class BuildingsCreator : MonoBehaviour
     {
        // Random.Range with ints excludes the max, so any entry can be picked; an empty array
        // throws.
-       GameObject GO = Instantiate(buildings[Random.Range(0, buildings.Length)]);
+       Instantiate(buildings[Random.Range(0, buildings.Length)]);
     }
 }
